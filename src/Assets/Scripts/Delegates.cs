@@ -1,0 +1,3 @@
+public delegate void StateChangedEvent(bool value);
+
+public delegate void ValueChangedEvent(int value);

@@ -1,0 +1,4 @@
+public enum UIAEvent {
+    UIAIn,
+    UIAOut
+}

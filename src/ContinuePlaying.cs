@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ContinuePlaying : MonoBehaviour
+{
+	void Start ()
+    {
+		
+	}
+}
