@@ -131,7 +131,7 @@ public class RoundTests
     [Fact]
     public void LapsRunOutIntoGameOver()
     {
-        var pivot = Round();
+        Round();
         Until(() => Text("Laps") == "0");
         Assert.Equal("GameScene", Scene);
         Until(() => Scene == "GameOver", 3.1f);
@@ -171,7 +171,7 @@ public class RoundTests
     [Fact]
     public void ScorePanelCountsScoreByComboAndKeepsComboAtLeastOne()
     {
-        var pivot = Round();
+        Round();
         var panel = Find<ScorePanel>();
         panel.combo = 3;
         panel.AddScore(1);
