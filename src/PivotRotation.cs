@@ -38,7 +38,7 @@ public class PivotRotation : MonoBehaviour
                 return;
 
             _play = value;
-            enableTale = _play;
+            enableTail = _play;
             Play(_play);
 
             if (stateDidChanged != null)
@@ -103,7 +103,7 @@ public class PivotRotation : MonoBehaviour
         }
     }
 
-    public bool enableTale
+    public bool enableTail
     {
         get => _enableTail;
         set
@@ -134,7 +134,7 @@ public class PivotRotation : MonoBehaviour
         _circleRotate = transform.Find("CircleRotate").transform;
         _laps = lapCount;
         _lapsInt = lapCount - 1;
-        enableTale = false;
+        enableTail = false;
     }
 
     public void Appear()
