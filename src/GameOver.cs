@@ -134,9 +134,9 @@ public class GameOver : UIAnimation
     void ScoreAnimation()
     {
         Text scoreText = transform.Find("Panel/Score/Score").GetComponent<Text>();
-        LeanTween.value(scoreText.gameObject, 0, GameSettings.settings.currscore, .6f).setDelay(1f).setOnUpdate((float obj) =>
+        LeanTween.value(scoreText.gameObject, 0, GameSettings.settings.currscore, .6f).setDelay(1f).setOnUpdate((float value) =>
         {
-            scoreText.text = obj.ToString("0");
+            scoreText.text = value.ToString("0");
         });
     }
 
@@ -167,9 +167,9 @@ public class GameOver : UIAnimation
     public void OnDoubleXP()
     {
         GameManager.instance.soundManager.Tap();
-        GameManager.instance.ShowAd(obj =>
+        GameManager.instance.ShowAd(result =>
         {
-            switch (obj)
+            switch (result)
             {
                 case ShowResult.Finished:
                     levelXP.Progress((int)GameSettings.settings.currscore * 2);

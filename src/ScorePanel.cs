@@ -58,8 +58,8 @@ public class ScorePanel : MonoBehaviour
 
     public void AutoRecord(int score)
     {
-        GameSettings temp = GameSettings.settings;
-        if (temp.playcount == 0 || score < temp.highscore || _recording)
+        GameSettings settings = GameSettings.settings;
+        if (settings.playcount == 0 || score < settings.highscore || _recording)
             return;
 
         _recording = GameManager.instance.StartRecord();
