@@ -187,8 +187,6 @@ public class GameOver : UIAnimation
     public void OnRate()
     {
         GameManager.instance.soundManager.Tap();
-        string link = null;
-        link = Constants.APP_LINK_ANDROID;
-        Application.OpenURL(link);
+        Application.OpenURL(Constants.APP_LINK_ANDROID);
     }
 }

@@ -36,7 +36,7 @@ public class LevelXP : MonoBehaviour
         GameSettings settings = GameSettings.settings;
         int should = settings.xpForLevel;
         int current = settings.currxp + value;
-        float scale = (float)current / (float)should;
+        float scale = (float)current / should;
         int mod = current - should;
 
         float d = Mathf.Min(scale, 1f);

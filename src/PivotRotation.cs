@@ -52,9 +52,7 @@ public class PivotRotation : MonoBehaviour
         set
         {
             _laps = Mathf.Max(value, 0f);
-            var a = _laps % 1f;
-            var z = a * 360;
-            transform.eulerAngles = new Vector3(0f, 0f, z);
+            transform.eulerAngles = new Vector3(0f, 0f, _laps % 1f * 360);
 
             lapsInt = (int)_laps;
 
@@ -115,9 +113,8 @@ public class PivotRotation : MonoBehaviour
 
                 if (_currentCircle != null)
                 {
-                    var gradient = GetGradient();
                     var ct = tailParticle.colorOverLifetime;
-                    ct.color = gradient;
+                    ct.color = GetGradient();
                 }
             }
             else
@@ -131,7 +128,7 @@ public class PivotRotation : MonoBehaviour
         if (GameManager.instance.gameMode == GameManager.GamePlayMode.Infinity)
             lapCount = 99999;
 
-        _circleRotate = transform.Find("CircleRotate").transform;
+        _circleRotate = transform.Find("CircleRotate");
         _laps = lapCount;
         _lapsInt = lapCount - 1;
         enableTail = false;

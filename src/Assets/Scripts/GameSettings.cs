@@ -158,7 +158,7 @@ public class GameSettings : MonoBehaviour
 
     public float currxpnormalized {
         get {
-            return (float)data.currxp / (float)xpForLevel;
+            return (float)data.currxp / xpForLevel;
         }
     }
 
